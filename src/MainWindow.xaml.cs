@@ -168,7 +168,7 @@ namespace PCOptimizer
             }
         }
 
-        private async Task getUserInfoAsync()
+        internal async Task getUserInfoAsync()
         {
             if (string.IsNullOrEmpty(App.UserConfig.UserId))
             {

@@ -1,4 +1,3 @@
-using MaterialDesignThemes.Wpf;
 using PCOptimizer.Converters;
 using System.Windows;
 using System.Windows.Controls;

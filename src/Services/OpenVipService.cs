@@ -5,7 +5,6 @@ using System.Windows;
 using PCOptimizer.Helpers;
 using PCOptimizer.Models.ApiRequests;
 using PCOptimizer.Models.ApiResponses;
-using PCOptimizer.View.PaymentWindows;
 using PCOptimizer.ViewModels;
 
 namespace PCOptimizer.Services
@@ -45,6 +44,17 @@ namespace PCOptimizer.Services
 
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 1024)]
         public string wszContractNotify;
+    }
+
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 1)]
+    public struct EnvInfo
+    {
+        public uint dwSize;
+
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 40)]
+        public string wszAppId;
+
+        public ulong u64Qid;
     }
 
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode, Pack = 1)]

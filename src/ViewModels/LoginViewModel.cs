@@ -253,7 +253,7 @@ namespace PCOptimizer.ViewModels
         /// 如果未登录时弹窗
         /// </summary>
         /// <returns>true:表示弹窗成功<br/>false:表示弹窗未成功</returns>
-        public bool popup()
+        public static bool popup()
         {
             Window mainWindow = Application.Current.MainWindow;
             if (!App.UserConfig.IsLoggin)

@@ -61,6 +61,7 @@ namespace PCOptimizer.ViewModels
                 return;
             }
             StartupHelper.BackupStartupItems();
+            UndoEnabled = true;
             foreach (var item in _startupItems)
             {
                 Log.Information("{a} - {b} - {c}", item.Name, item.FileLocation, item.RemoveFlag);

@@ -1,4 +1,3 @@
-using MaterialDesignThemes.Wpf;
 using Microsoft.Win32;
 using System.Diagnostics;
 using System.Windows;

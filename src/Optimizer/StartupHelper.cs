@@ -36,12 +36,19 @@ namespace Optimizer
                 {
                     continue;
                 }
-                foreach (string file in Directory.GetFiles(startup))
+                try
                 {
-                    if (!Path.GetFileName(file).Equals("desktop.ini", StringComparison.OrdinalIgnoreCase))
+                    foreach (string file in Directory.GetFiles(startup))
                     {
-                        items.Add(new StartupItem { Name = Path.GetFileNameWithoutExtension(file), FileLocation = file });
+                        if (!Path.GetFileName(file).Equals("desktop.ini", StringComparison.OrdinalIgnoreCase))
+                        {
+                            items.Add(new StartupItem { Name = Path.GetFileNameWithoutExtension(file), FileLocation = file });
+                        }
                     }
+                }
+                catch (Exception)
+                {
+                    // 无权限
                 }
             }
             return items;

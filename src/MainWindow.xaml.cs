@@ -89,7 +89,6 @@ namespace PCOptimizer
         public void HideMask()
         {
             AnimateMaskLayer(MaskLayer, false);
-            MaskLayer.Visibility = Visibility.Collapsed; // 隐藏图层
         }
 
         private void AnimateMaskLayer(Border maskLayer, bool show)

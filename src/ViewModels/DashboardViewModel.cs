@@ -147,7 +147,7 @@ namespace PCOptimizer.ViewModels
             {
                 if (item.IsSelected)
                 {
-                    item.ClearUp();
+                    await item.ClearUp();
                 }
             }
 

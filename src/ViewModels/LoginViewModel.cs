@@ -160,6 +160,8 @@ namespace PCOptimizer.ViewModels
             catch (Exception e)
             {
                 Debug.WriteLine(e.ToString());
+                StopPolling();
+                QrCodeExpired = true;
             }
         }
 

@@ -27,7 +27,7 @@ namespace PCOptimizer.ViewModels
             {
                 await item.Analize();
                 FileSize += item.FileSize;
-                ParentProgress += (25 / OptimizationItems.Count());
+                ParentProgress += (25.0 / OptimizationItems.Count());
             }
 
             SetSubtitle();
@@ -40,7 +40,7 @@ namespace PCOptimizer.ViewModels
             {
                 foreach (SystemOptimizationItem i in OptimizationItems)
                 {
-                    i.ClearUp();
+                    await i.ClearUp();
                 }
             }
         }
@@ -120,11 +120,11 @@ namespace PCOptimizer.ViewModels
         {
             if (IsToggled)
             {
-                Utilities.EnableHibernation();
+                Utilities.DisableHibernation();
             }
             else
             {
-                Utilities.DisableHibernation();
+                Utilities.EnableHibernation();
             }
         }
     }
@@ -140,11 +140,11 @@ namespace PCOptimizer.ViewModels
         {
             if (IsToggled)
             {
-                OptimizeHelper.EnableSystemRestore();
+                OptimizeHelper.DisableSystemRestore();
             }
             else
             {
-                OptimizeHelper.DisableSystemRestore();
+                OptimizeHelper.EnableSystemRestore();
             }
         }
     }
@@ -159,11 +159,11 @@ namespace PCOptimizer.ViewModels
         {
             if (IsToggled)
             {
-                OptimizeHelper.EnableSuperfetch();
+                OptimizeHelper.DisableSuperfetch();
             }
             else
             {
-                OptimizeHelper.DisableSuperfetch();
+                OptimizeHelper.EnableSuperfetch();
             }
         }
     }
@@ -179,11 +179,11 @@ namespace PCOptimizer.ViewModels
         {
             if (IsToggled)
             {
-                OptimizeHelper.EnableErrorReporting();
+                OptimizeHelper.DisableErrorReporting();
             }
             else
             {
-                OptimizeHelper.DisableErrorReporting();
+                OptimizeHelper.EnableErrorReporting();
             }
         }
     }

@@ -86,7 +86,7 @@ namespace PCOptimizer.ViewModels
         {
             var clearSelectedSize = new ByteSize();
             var selectedCount = _startupItems.Count(item => item.RemoveFlag);
-            Subtitle = " " + clearSelectedSize.ToString() + " 垃圾";
+            Subtitle = "已选择 " + selectedCount.ToString() + " 启动项";
         }
 
         public override void navigateTo()

@@ -114,7 +114,7 @@ namespace PCOptimizer.ViewModels
                 await item.Analize();
                 Progress += (100 / SystemJunkItems.Count());
                 FileSize = CleanHelper.PreviewSizeToBeFreed;
-                ParentProgress += (25 / SystemJunkItems.Count());
+                ParentProgress += (25.0 / SystemJunkItems.Count());
                 ParentFileSize = originalParentFileSize + CleanHelper.PreviewSizeToBeFreed;
             }
             SetSubtitle();

@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Optimizer;
 using PCOptimizer.ViewModels;
 using static PCOptimizer.Tests.TestHome;
@@ -25,6 +26,58 @@ namespace PCOptimizer.Tests
             Assert.False(File.Exists(nested));
             Assert.True(File.Exists(kept));
             Assert.Equal(0, viewModel.FileSize.Bytes);
+        }
+
+        [Fact]
+        public async Task DashboardCleanupFinishesBeforeItReturns()
+        {
+            using TestHome home = new();
+            string log = Plant(Path.GetTempPath(), 100, "setup.log");
+            SystemCleanupViewModel systemCleanup = new() { IsSelected = true };
+            systemCleanup.SystemJunkItems[3].IsSelected = false;
+            await systemCleanup.Analize();
+            // 首页的构造函数取 WPF 的 App，这里只把系统垃圾清理放进它的清理项
+            var dashboard = (DashboardViewModel)RuntimeHelpers.GetUninitializedObject(typeof(DashboardViewModel));
+            dashboard.CleanupItems = new() { systemCleanup };
+
+            await dashboard.ClearUp();
+            Assert.False(File.Exists(log));
+            Assert.Equal(0, systemCleanup.FileSize.Bytes);
+        }
+
+        [Fact]
+        public async Task SettingsAreDisabledWhenTickedAndEnabledOtherwise()
+        {
+            using TestHome home = new();
+            // 以记录参数的脚本代替 powercfg、powershell 与 sc
+            string log = Path.Combine(home.Root, "commands.log");
+            string bin = Directory.CreateDirectory(Path.Combine(home.Root, "bin")).FullName;
+            foreach (string command in new[] { "powercfg", "powershell", "sc" })
+            {
+                File.WriteAllText(Path.Combine(bin, command), $"#!/bin/sh\necho \"{command} $*\" >> '{log}'\n");
+                File.SetUnixFileMode(Path.Combine(bin, command), UnixFileMode.UserRead | UnixFileMode.UserExecute);
+            }
+            string path = GetEnvironmentVariable("PATH")!;
+            SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                OSOptimizeViewModel viewModel = new();
+                viewModel.OptimizationItems[0].IsToggled = true; // 禁用休眠
+                viewModel.OptimizationItems[2].IsToggled = true; // 禁用预加载
+                foreach (SystemOptimizationItem item in viewModel.OptimizationItems)
+                {
+                    await item.ClearUp();
+                }
+                string[] commands = File.ReadAllLines(log);
+                Assert.Equal(4, commands.Length);
+                Assert.Equal("powercfg /hibernate off", commands[0]);
+                Assert.Contains("Enable-ComputerRestore", commands[1]);
+                Assert.Equal(new[] { "sc stop SysMain", "sc config SysMain start= disabled" }, commands[2..]);
+            }
+            finally
+            {
+                SetEnvironmentVariable("PATH", path);
+            }
         }
 
         [Fact]

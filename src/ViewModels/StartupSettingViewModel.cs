@@ -84,7 +84,6 @@ namespace PCOptimizer.ViewModels
 
         public override void SetSubtitle()
         {
-            var clearSelectedSize = new ByteSize();
             var selectedCount = _startupItems.Count(item => item.RemoveFlag);
             Subtitle = "已选择 " + selectedCount.ToString() + " 启动项";
         }

@@ -54,8 +54,9 @@ namespace PCOptimizer.Tests
             string bin = Directory.CreateDirectory(Path.Combine(home.Root, "bin")).FullName;
             foreach (string command in new[] { "powercfg", "powershell", "sc" })
             {
-                File.WriteAllText(Path.Combine(bin, command), $"#!/bin/sh\necho \"{command} $*\" >> '{log}'\n");
-                File.SetUnixFileMode(Path.Combine(bin, command), UnixFileMode.UserRead | UnixFileMode.UserExecute);
+                string script = Path.Combine(bin, command);
+                File.WriteAllText(script, $"#!/bin/sh\necho \"{command} $*\" >> '{log}'\n");
+                File.SetUnixFileMode(script, UnixFileMode.UserRead | UnixFileMode.UserExecute);
             }
             string path = GetEnvironmentVariable("PATH")!;
             SetEnvironmentVariable("PATH", bin + ":" + path);

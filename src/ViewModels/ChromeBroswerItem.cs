@@ -6,15 +6,15 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            ByteSize FileSize = new ByteSize(0);
+            ByteSize fileSize = new ByteSize(0);
 
             await Task.Run(() =>
             {             
                 CleanHelper.PreviewChromeCleanList.Clear();
-                FileSize = CleanHelper.PreviewChromeClean(true, false, false, false, true);
+                fileSize = CleanHelper.PreviewChromeClean(true, false, false, false, true);
             });
 
-            this.FileSize = FileSize;
+            FileSize = fileSize;
         }
 
         public override async Task ClearUp()

@@ -6,15 +6,15 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            ByteSize FileSize = new ByteSize(0);
+            ByteSize fileSize = new ByteSize(0);
 
             await Task.Run(() =>
             {             
                 CleanHelper.PreviewEdgeCleanList.Clear();
-                FileSize = CleanHelper.PreviewEdgeClean(true, false, false, false);
+                fileSize = CleanHelper.PreviewEdgeClean(true, false, false, false);
             });
 
-            this.FileSize = FileSize;
+            FileSize = fileSize;
         }
 
         public override async Task ClearUp()

@@ -7,15 +7,15 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            ByteSize FileSize = new ByteSize(0);
+            ByteSize fileSize = new ByteSize(0);
 
             await Task.Run(() =>
             {
                 CleanHelper.PreviewFireFoxCleanList.Clear();
-                FileSize = CleanHelper.PreviewFireFoxClean(true, false, false);
+                fileSize = CleanHelper.PreviewFireFoxClean(true, false, false);
             });
 
-            this.FileSize = FileSize;
+            FileSize = fileSize;
         }
 
         public override async Task ClearUp()

@@ -177,13 +177,13 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            var FileSize = new ByteSize();
+            var fileSize = new ByteSize();
             await Task.Run(() =>
             {
                 CleanHelper.PreviewTempCleanList.Clear();
-                FileSize = CleanHelper.PreviewTemp();
+                fileSize = CleanHelper.PreviewTemp();
             });
-            this.FileSize = FileSize;
+            FileSize = fileSize;
         }
 
 
@@ -202,13 +202,13 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            var FileSize = new ByteSize();
+            var fileSize = new ByteSize();
             await Task.Run(() =>
             {
                 CleanHelper.PreviewMinidumpsCleanList.Clear();
-                FileSize = CleanHelper.PreviewMinidumps();
+                fileSize = CleanHelper.PreviewMinidumps();
             });
-            this.FileSize = FileSize;
+            FileSize = fileSize;
         }
 
         public override async Task ClearUp()
@@ -225,13 +225,13 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            var FileSize = new ByteSize();
+            var fileSize = new ByteSize();
             await Task.Run(() =>
             {
                 CleanHelper.PreviewErrorReportsCleanList.Clear();
-                FileSize = CleanHelper.PreviewErrorReports();
+                fileSize = CleanHelper.PreviewErrorReports();
             });
-            this.FileSize = FileSize;
+            FileSize = fileSize;
         }
 
         public override async Task ClearUp()
@@ -248,12 +248,12 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            var FileSize = new ByteSize();
+            var fileSize = new ByteSize();
             await Task.Run(() =>
             {
-                FileSize = CleanHelper.PreviewTotalSizeRecycleBin();
+                fileSize = CleanHelper.PreviewTotalSizeRecycleBin();
             });
-            this.FileSize = FileSize;
+            FileSize = fileSize;
         }
 
         public override async Task ClearUp()

@@ -112,8 +112,7 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            var size = OptimizeHelper.PreviewHibernateSize();
-            FileSize = size;
+            FileSize = OptimizeHelper.PreviewHibernateSize();
         }
 
         public override async Task ClearUp()
@@ -132,8 +131,7 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            var size = OptimizeHelper.PreviewSystemRestoreSize();
-            FileSize = size;
+            FileSize = OptimizeHelper.PreviewSystemRestoreSize();
         }
 
         public override async Task ClearUp()
@@ -152,8 +150,7 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            var size = OptimizeHelper.PreviewSuperfetchSize();
-            FileSize = size;
+            FileSize = OptimizeHelper.PreviewSuperfetchSize();
         }
         public override async Task ClearUp()
         {
@@ -171,8 +168,7 @@ namespace PCOptimizer.ViewModels
     {
         public override async Task Analize()
         {
-            var size = OptimizeHelper.PreviewErrorReportSize();
-            FileSize = size;
+            FileSize = OptimizeHelper.PreviewErrorReportSize();
         }
 
         public override async Task ClearUp()

@@ -103,7 +103,7 @@ namespace PCOptimizer.ViewModels
         {
             new HibernateDisabledItem {IconPath = "/Assets/Icons/HibernateDisabled.png", Title = "禁用休眠",IsToggled = false},
             new SystemRestoreItem() {IconPath = "/Assets/Icons/RestoreDisabled.png", Title = "禁用系统还原",IsToggled = false},
-            new PreviewSuperfetchItem() {IconPath = "/Assets/Icons/PreloadDisabled.png", Title = "禁用预加载",IsToggled = false},
+            new SuperfetchItem() {IconPath = "/Assets/Icons/PreloadDisabled.png", Title = "禁用预加载",IsToggled = false},
             new ErrorReportingItem() {IconPath = "/Assets/Icons/ErrorReport.png", Title = "禁用错误报告",IsToggled = false}
         };
     }
@@ -146,7 +146,7 @@ namespace PCOptimizer.ViewModels
             }
         }
     }
-    public class PreviewSuperfetchItem : SystemOptimizationItem
+    public class SuperfetchItem : SystemOptimizationItem
     {
         public override async Task Analize()
         {

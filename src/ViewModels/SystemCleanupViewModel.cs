@@ -123,12 +123,12 @@ namespace PCOptimizer.ViewModels
 
         public override async Task ClearUp()
         {
-            var b = true;
+            var confirmed = true;
             if (SystemJunkItems[3].IsSelected == true)
             {
-                b = MessageService.ShowDialog("回收站清理后不可恢复，确定清理吗？");
+                confirmed = MessageService.ShowDialog("回收站清理后不可恢复，确定清理吗？");
             }
-            if (b == true)
+            if (confirmed)
             {
                 IsNotScanning = false;
                 IsCleaning = true;

@@ -62,7 +62,7 @@ namespace PCOptimizer.ViewModels
             }
             StartupHelper.BackupStartupItems();
             UndoEnabled = true;
-            foreach (var item in _startupItems)
+            foreach (var item in StartupItems)
             {
                 Log.Information("{a} - {b} - {c}", item.Name, item.FileLocation, item.RemoveFlag);
                 if (item.RemoveFlag == true)
@@ -78,13 +78,13 @@ namespace PCOptimizer.ViewModels
             Subtitle = "正在扫描...";
             ParentSubtitle = "正在扫描...";
             refreshStartupItems();
-            Subtitle = "共" + _startupItems.Count().ToString() + "启动项";
-            ParentSubtitle = "共" + _startupItems.Count().ToString() + "启动项";
+            Subtitle = "共" + StartupItems.Count().ToString() + "启动项";
+            ParentSubtitle = "共" + StartupItems.Count().ToString() + "启动项";
         }
 
         public override void SetSubtitle()
         {
-            var selectedCount = _startupItems.Count(item => item.RemoveFlag);
+            var selectedCount = StartupItems.Count(item => item.RemoveFlag);
             Subtitle = "已选择 " + selectedCount.ToString() + " 启动项";
         }
 

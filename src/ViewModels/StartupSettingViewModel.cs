@@ -64,7 +64,7 @@ namespace PCOptimizer.ViewModels
             UndoEnabled = true;
             foreach (var item in StartupItems)
             {
-                Log.Information("{a} - {b} - {c}", item.Name, item.FileLocation, item.RemoveFlag);
+                Log.Information("{Name} - {FileLocation} - {RemoveFlag}", item.Name, item.FileLocation, item.RemoveFlag);
                 if (item.RemoveFlag == true)
                 {
                     item.Remove();

@@ -7,7 +7,7 @@ using System.Windows.Input;
 namespace PCOptimizer;
 
 /// <summary>
-/// LogginWindow.xaml 的交互逻辑
+/// LoginWindow.xaml 的交互逻辑
 /// </summary>
 public partial class LoginWindow : Window
 {

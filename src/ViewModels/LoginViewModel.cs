@@ -128,7 +128,6 @@ namespace PCOptimizer.ViewModels
                 this.VipType = App.UserConfig.VipType;
             }
 
-            var endTime = App.UserConfig.EndTime;
             this.ExpiredTime = App.UserConfig.EndTime.ConvertTimestampToDateTime();
 
             if (!IsLoggin)

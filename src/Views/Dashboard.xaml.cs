@@ -28,7 +28,7 @@ namespace PCOptimizer.Views
                 }
                 else if (e.PropertyName == nameof(ViewModelBase.ParentFileSize))
                 {
-                    var run = this.FindName("FileSizeRun") as Run;
+                    var run = FileSizeRun;
                     if (run != null)
                     {
                         run.Text = ViewModelBase.ParentFileSize.ToString();
@@ -47,7 +47,7 @@ namespace PCOptimizer.Views
         }
         private Rectangle GetTemplateChildRectangle()
         {
-            var button = this.FindName("ScanButton") as Button;
+            var button = ScanButton;
             if (button != null && button.Template != null)
             {
                 return button.Template.FindName("ProgressRectangle", button) as Rectangle;
